@@ -45,10 +45,9 @@ namespace WindowsFormsApplication1
             pdf_Ori = working_dir + "\\example.pdf";
             pdf_New = working_dir + "\\C#-com-test.pdf";
 
-            // If this ProgID is not registered, GetTypeFromProgID returns null and CreateInstance
-            // throws.
-            Type oType = Type.GetTypeFromProgID("PDFStampCom.CPDFStamp");
-            PDFStampCom.CPDFStamp PDFStampObj = (PDFStampCom.CPDFStamp)Activator.CreateInstance(oType);
+            // The component is created through its class: the COM class on Windows, the stand-in
+            // in stubs/ elsewhere.
+            PDFStampCom.CPDFStamp PDFStampObj = new PDFStampCom.CPDFStamp();
 
             int lcmdID;
 
@@ -112,8 +111,7 @@ namespace WindowsFormsApplication1
             pdf_Ori = working_dir + "\\example.pdf";
             pdf_New = working_dir + "\\C#-com-barcode.pdf";
 
-            Type oType = Type.GetTypeFromProgID("PDFStampCom.CPDFStamp");
-            PDFStampCom.CPDFStamp PDFStampObj = (PDFStampCom.CPDFStamp)Activator.CreateInstance(oType);
+            PDFStampCom.CPDFStamp PDFStampObj = new PDFStampCom.CPDFStamp();
 
             int lcmdID;
 
