@@ -1,6 +1,5 @@
 // A stand-in for the PDFStampCom component, which can't be had here: only the members that Form1
 // calls, stamping PDFs for real through iTextSharp.LGPLv2.Core.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using iTextSharp.text;
