@@ -106,6 +106,7 @@ namespace PDFStampCom
             Job job = jobs[id];
             BaseColor fill = new BaseColor(color & 0xFF, (color >> 8) & 0xFF, (color >> 16) & 0xFF);
             BaseFont font = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.WINANSI, job.Embed);
+            float descent = font.GetFontDescriptor(BaseFont.DESCENT, fontSize);
             Barcode39 barcode = null;
             float width, height;
             if (fontName == "Code-39-20" || fontName == "Free 3 of 9")
@@ -121,7 +122,7 @@ namespace PDFStampCom
             else
             {
                 width = font.GetWidthPoint(text, fontSize);
-                height = font.GetFontDescriptor(BaseFont.ASCENT, fontSize) - font.GetFontDescriptor(BaseFont.DESCENT, fontSize);
+                height = font.GetFontDescriptor(BaseFont.ASCENT, fontSize) - descent;
             }
 
             for (int page = job.First; page < job.First + job.Count; page++)
@@ -144,7 +145,7 @@ namespace PDFStampCom
                     canvas.BeginText();
                     canvas.SetFontAndSize(font, fontSize);
                     canvas.SetColorFill(fill);
-                    canvas.SetTextMatrix(x, y - font.GetFontDescriptor(BaseFont.DESCENT, fontSize));
+                    canvas.SetTextMatrix(x, y - descent);
                     canvas.ShowText(text);
                     canvas.EndText();
                 }
