@@ -137,8 +137,7 @@ namespace WindowsFormsApplication1
 
                     iret = PDFStampObj.verySetFunctionEx(lcmdID, Very_Set_EmbedFont, 1, 0, null, null);
 
-                    String fontName = "Free 3 of 9";
-                    iret = PDFStampObj.veryAddTextEx(lcmdID, 1, "0123456789", 0x00000000, 0, 0, 0, 0, 0, 0, 0, fontName, 8, 1, "http://www.stamp-vendor.example/", 0);
+                    iret = PDFStampObj.veryAddTextEx(lcmdID, 1, "0123456789", 0x00000000, 0, 0, 0, 0, 0, 0, 0, "Free 3 of 9", 8, 1, "http://www.stamp-vendor.example/", 0);
                     
                 }
 
